@@ -1,0 +1,51 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingSceneController : MonoBehaviour
+{
+
+    private SavingScript savingScript;
+
+    AsyncOperation async;
+
+    public bool openOnStart;
+
+    #region Instance
+    static LoadingSceneController instance = null;
+
+    public static LoadingSceneController Instance
+    {
+        get
+        {
+            return instance;
+        }
+    }
+    #endregion
+
+    void Awake()
+    {
+        savingScript = FindObjectOfType<SavingScript>();
+
+        instance = this;
+    }
+
+    public void StartLoading(int sceneNumber)
+    {
+        StartCoroutine(LoadLevel(sceneNumber));
+    }
+
+    /// <summary>
+    /// Waits 0.6 s of scaled time, so with timeScale at 0 the load never begins. Each StartLoading
+    /// call starts its own coroutine.
+    /// </summary>
+    IEnumerator LoadLevel(int sceneNumber)
+    {
+        yield return new WaitForSeconds(0.6f);
+
+        async = SceneManager.LoadSceneAsync(sceneNumber);
+
+        yield return async;
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ParticleController : MonoBehaviour
+{
+    Animator anim;
+    public float setactiveTime = 0.5f;
+
+
+    private void Awake()
+    {
+        anim = GetComponent<Animator>();
+    }
+
+    void SetGOActive()
+    {
+        gameObject.SetActive(false);
+    }
+
+    private void OnEnable()
+    {
+        anim.SetTrigger("Start");
+        // Each enable schedules the object to switch itself off after setactiveTime seconds, so
+        // the effect plays briefly.
+        Invoke("SetGOActive", setactiveTime);
+    }
+
+    private void OnDisable()
+    {
+        // Runs on every disable, including the self-disable scheduled on enable.
+        anim.SetTrigger("Stop");
+    }
+}
