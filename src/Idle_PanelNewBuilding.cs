@@ -48,8 +48,8 @@ public class Idle_PanelNewBuilding : MonoBehaviour
             text_button_buy.text = houseController.upgrade_price.ToString() + " <sprite=0>";
         }
 
-        // Shows lvl+1 as the chick gain, while UpdateTexts uses (lvl+1)*2 for upgrades.
-        text_upgrade_chicks.text = "+" + (houseController.lvl + 1).ToString() + " <sprite=1>";
+        // Shows the chick gain as UpdateTexts does: building gives capacity (lvl+1)*2.
+        text_upgrade_chicks.text = "+" + ((houseController.lvl + 1) * 2).ToString() + " <sprite=1>";
         text_upgrade_diamonds.text = "+" + (houseController.lvl + 1).ToString() + " <sprite=2>";
     }
 

@@ -329,7 +329,7 @@ public class Idle_UI : MonoBehaviour
             }
             else
             {
-                button_buyfoodAD.interactable = true;
+                button_buyfoodAD.interactable = false;
                 yield return wait;
             }
         }

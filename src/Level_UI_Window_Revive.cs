@@ -75,9 +75,8 @@ public class Level_UI_Window_Revive : MonoBehaviour
         // countdown from starting.
         Invoke("StartTimer", 0.8f);
 
-        // The button is enabled only when carrots strictly exceed the price. Holding exactly the
-        // price leaves it disabled.
-        if (savingScript.carrots > savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
+        // The button is enabled when the carrots cover the price, exactly the price included.
+        if (savingScript.carrots >= savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
         {
             button_reviveCarrots.interactable = true;
         }else

@@ -152,7 +152,7 @@ public class Level_UI_Window_Victory : MonoBehaviour
         {
             savingScript.starsCollected[savingScript.targetLvl] = starsCollected;
         }
-        savingScript.chicksFromLastLvl += chicksCollected;
+        savingScript.chicksInQueue += chicksCollected;
 
         // completedLvls only rises. Finishing level 7 sets it to at least 8.
         if (savingScript.completedLvls < Camera.main.GetComponent<Level_Manager>().levelNumber + 1)
@@ -173,7 +173,7 @@ public class Level_UI_Window_Victory : MonoBehaviour
         {
             savingScript.starsCollected[savingScript.targetLvl] = starsCollected;
         }
-        savingScript.chicksFromLastLvl += chicksCollected;
+        savingScript.chicksInQueue += chicksCollected;
 
         if (savingScript.completedLvls < Camera.main.GetComponent<Level_Manager>().levelNumber + 1)
         {

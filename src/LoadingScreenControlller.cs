@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class LoadingSceneController : MonoBehaviour
+public class LoadingScreenControlller : MonoBehaviour
 {
 
     private SavingScript savingScript;
@@ -13,9 +13,9 @@ public class LoadingSceneController : MonoBehaviour
     public bool openOnStart;
 
     #region Instance
-    static LoadingSceneController instance = null;
+    static LoadingScreenControlller instance = null;
 
-    public static LoadingSceneController Instance
+    public static LoadingScreenControlller Instance
     {
         get
         {
@@ -31,7 +31,15 @@ public class LoadingSceneController : MonoBehaviour
         instance = this;
     }
 
-    public void StartLoading(int sceneNumber)
+    void Start()
+    {
+        if (openOnStart)
+        {
+            StartLoading(1, false);
+        }
+    }
+
+    public void StartLoading(int sceneNumber, bool flag)
     {
         StartCoroutine(LoadLevel(sceneNumber));
     }
