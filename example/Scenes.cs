@@ -77,6 +77,16 @@ public static class Scenes
         return go;
     }
 
+    // A window that the scene file keeps hidden until its script shows it.
+    static GameObject Hidden(GameObject window)
+    {
+        var group = window.GetComponent<CanvasGroup>();
+        group.alpha = 0;
+        group.interactable = false;
+        group.blocksRaycasts = false;
+        return window;
+    }
+
     static BoxCollider2D Box(GameObject go, float w, float h, bool trigger = true)
     {
         var box = go.AddComponent<BoxCollider2D>();
@@ -112,13 +122,21 @@ public static class Scenes
         return go;
     }
 
-    // What every scene but the boot holds: the loader, the message and reward windows, an event
-    // system, a store window for the purchase rewards, and the main camera.
-    static GameObject Common(GameObject canvas)
+    // What every scene but the boot holds: the loader, an event system and the main camera; and,
+    // drawn over the rest, a store window for the purchase rewards and the reward and message
+    // windows.
+    static GameObject Common()
     {
         Go("loader").AddComponent<LoadingScreenControlller>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
+        GameObject camera = Go("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        return camera;
+    }
 
+    static void Overlays(GameObject canvas)
+    {
         GameObject store = Window("store", canvas, 0, 0);
         var storeScript = store.AddComponent<Store>();
         storeScript.pack_amount_2 = 100;
@@ -140,11 +158,6 @@ public static class Scenes
         Set(messageSystem, "text_header", Text("text_message_header", message, 0, 60));
         Set(messageSystem, "text_message", Text("text_message", message, 0, 20));
         Set(messageSystem, "exitButton", Btn("button_message_exit", message, 130, -80, messageSystem.ExitMessage).gameObject);
-
-        GameObject camera = Go("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        return camera;
     }
 
     #endregion
@@ -181,7 +194,7 @@ public static class Scenes
     static void BuildLevel(int n)
     {
         GameObject canvas = Ui("Canvas", null, 0, 0, 0, 0, false);
-        GameObject camera = Common(canvas);
+        GameObject camera = Common();
         var levelManager = camera.AddComponent<Level_Manager>();
         levelManager.levelNumber = n;
         levelManager.reviveTime = 3;
@@ -223,12 +236,12 @@ public static class Scenes
         levelUI.panel_tapToStart = WithAnimator(Ui("tap_to_start", canvas, 0, -350, 200, 40));
         Text("text_tap_to_start", levelUI.panel_tapToStart, 0, -350).text = "TAP TO START";
 
-        GameObject pause = Window("window_pause", canvas);
+        GameObject pause = Hidden(Window("window_pause", canvas));
         Btn("button_resume", pause, -100, -100, levelUI.ResumeButton);
         Btn("button_pause_home", pause, 100, -100, levelUI.HomeButton);
         levelUI.panel_pause = pause;
 
-        GameObject revive = Window("window_revive", canvas);
+        GameObject revive = Hidden(Window("window_revive", canvas));
         var reviveWindow = revive.AddComponent<Level_UI_Window_Revive>();
         Set(reviveWindow, "text_continuePrice", Text("text_revive_price", revive, 0, 100));
         Set(reviveWindow, "text_carrots", Text("text_revive_carrots", revive, 0, 60));
@@ -237,7 +250,7 @@ public static class Scenes
         Set(reviveWindow, "button_reviveADS", Btn("button_revive_ad", revive, 100, -100, reviveWindow.ButtonReviveAD));
         levelUI.panel_revive = revive;
 
-        GameObject gameOver = Window("window_gameover", canvas);
+        GameObject gameOver = Hidden(Window("window_gameover", canvas));
         var gameOverWindow = gameOver.AddComponent<Level_UI_Window_GameOver>();
         Set(gameOverWindow, "noAdsButton", Btn("button_noads", gameOver, -150, 50, gameOverWindow.NoADS).gameObject);
         Set(gameOverWindow, "carrotsDoublerButton", Btn("button_doubler", gameOver, 0, 50, gameOverWindow.CarrotsDoubler).gameObject);
@@ -249,7 +262,7 @@ public static class Scenes
         Btn("button_gameover_idle", gameOver, 150, -100, gameOverWindow.Idle);
         levelUI.panel_gameOver = gameOver;
 
-        GameObject victory = Window("window_victory", canvas);
+        GameObject victory = Hidden(Window("window_victory", canvas));
         var victoryWindow = victory.AddComponent<Level_UI_Window_Victory>();
         Set(victoryWindow, "star_l", WithAnimator(Ui("victory_star_l", victory, -60, 100, 20, 20, false)));
         Set(victoryWindow, "star_m", WithAnimator(Ui("victory_star_m", victory, 0, 110, 20, 20, false)));
@@ -340,8 +353,11 @@ public static class Scenes
             GameObject boss = Go("boss_1", null, -50, 0);
             boss.AddComponent<Boss_1>();
             boss.AddComponent<Health>().health = 100;
-            boss.AddComponent<HealthSliderController>().sliderHealth = Ui("slider_boss_health", canvas, 0, 370, 200, 10, false).AddComponent<Slider>();
+            Slider slider = Ui("slider_boss_health", canvas, 0, 370, 200, 10, false).AddComponent<Slider>();
+            slider.maxValue = 100;
+            boss.AddComponent<HealthSliderController>().sliderHealth = slider;
         }
+        Overlays(canvas);
     }
 
     static T Pickup<T>(string name, GameObject parent, float x) where T : MonoBehaviour
@@ -387,7 +403,7 @@ public static class Scenes
     static void BuildMap()
     {
         GameObject canvas = Ui("Canvas", null, 0, 0, 0, 0, false);
-        Common(canvas);
+        Common();
 
         // The flags, children of the storage in level order: world 0 holds levels 0 to 2, world 1
         // levels 3 to 9, world 2 level 10 on; the last level of a world is a boss flag.
@@ -444,7 +460,7 @@ public static class Scenes
         Btn("button_unlock_exit", unlock, 180, 130, unlockWindow.Exit);
 
         GameObject settings = Window("window_settings", canvas);
-        GameObject languagePanel = Window("panel_language", settings, 0, 0, 200, 200);
+        GameObject languagePanel = Hidden(Window("panel_language", settings, 0, 0, 200, 200));
         var settingsWindow = settings.AddComponent<Menu_Window_Settings>();
         settingsWindow.languagePanel = languagePanel;
         settingsWindow.sprite_toggle_on = Blank("toggle_on");
@@ -475,6 +491,7 @@ public static class Scenes
         Btn("button_debug_unlock_1", debug, -300, -240, () => debugFunctions.UnlockLock(1));
         Btn("button_debug_admob", debug, -260, -240, debugFunctions.SetAdmobActive);
         Btn("button_debug_unityads", debug, -260, -270, debugFunctions.SetUnityADSActive);
+        Overlays(canvas);
     }
 
     static void BuildFarm()
@@ -524,7 +541,7 @@ public static class Scenes
         food.text_refillTime = Text("text_refill_time", food.refillPanel, 150, 160);
         food.button_refill_ad = Btn("button_refill_ad", food.refillPanel, 150, 120, food.RefillByAD);
 
-        GameObject camera = Common(canvas);
+        GameObject camera = Common();
         Set(camera.AddComponent<CameraMovementMenu>(), "stops", new List<float> { 0, 200, 400 });
 
         GameObject newBuilding = Window("window_new_building", canvas);
@@ -571,6 +588,7 @@ public static class Scenes
         Btn("button_arrow_right", canvas, 380, 0, idleUI.ArrowRight);
         Btn("button_farm_play", canvas, 300, -300, idleUI.Button_Play);
         Btn("button_farm_second", canvas, 200, -300, idleUI.Button_Ikea);
+        Overlays(canvas);
     }
 
     static Idle_HouseController BuildHouse(int i)
@@ -581,6 +599,7 @@ public static class Scenes
         controller.idx = i;
         controller.cameraPosIDX = i;
         controller.stagesToUnlock = 2 * i;
+        controller.upgrade_price = 10 * (i + 1);
         controller.building_name = "house " + i;
 
         GameObject sprite = Inactive(Go("house_" + i + "_sprite", house, x, y));
