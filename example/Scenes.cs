@@ -450,7 +450,7 @@ public static class Scenes
         Set(handMovement, "idlePos1", new Vector2(0, -215));
         Set(handMovement, "idlePos2", new Vector2(0, -225));
 
-        GameObject unlock = Window("window_unlock", canvas);
+        GameObject unlock = Hidden(Window("window_unlock", canvas));
         var unlockWindow = unlock.AddComponent<Menu_WindowUnlockLvl>();
         Set(unlockWindow, "text_level", Text("text_unlock_level", unlock, 0, 100));
         unlockWindow.adButton = Btn("button_unlock_ad", unlock, -100, -100, unlockWindow.WatchAD);
