@@ -565,7 +565,8 @@ public static class Scenes
         Set(idleUI, "text_carrots", Text("text_carrots", top, 100, 300));
         idleUI.panel_uiTop = top;
         idleUI.panel_newBuilding = newBuilding;
-        idleUI.panel_Idle = Window("panel_idle", canvas, 0, 0, 0, 0);
+        idleUI.panel_Idle = Ui("panel_idle", canvas, 0, 0, 800, 600, false);
+        idleUI.panel_Idle.AddComponent<CanvasGroup>();
         idleUI.popupTarget_buyFood = Ui("popup_target_food", top, -200, 300, 10, 10, false);
         idleUI.popupTarget_claimDiamonds = Ui("popup_target_carrots", top, 100, 300, 10, 10, false);
         idleUI.panel_smallMessage_idleTutorial = smallMessage;
@@ -633,8 +634,8 @@ public static class Scenes
         Set(controller, "claim_carrot", claim);
 
         controller.button_plus = Btn("button_house_" + i + "_plus", house, x, y + 40, controller.ButtonNewBuilding).gameObject;
-        Set(controller, "image_icon_sign", Ui("house_" + i + "_sign", house, x, y + 20, 20, 10, false).AddComponent<Image>());
-        Set(controller, "text_sign", Text("text_house_" + i + "_sign", house, x, y + 15));
+        Set(controller, "image_icon_sign", Ui("house_" + i + "_sign", controller.button_plus, x, y + 20, 20, 10, false).AddComponent<Image>());
+        Set(controller, "text_sign", Text("text_house_" + i + "_sign", controller.button_plus, x, y + 15));
         Set(controller, "sprite_icon_lock", Blank("icon_lock"));
         Set(controller, "sprite_icon_add", Blank("icon_add"));
         return controller;

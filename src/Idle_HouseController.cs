@@ -233,9 +233,9 @@ public class Idle_HouseController : MonoBehaviour
             masterLvl = lvl / 5 + 1;
             // upgrade_price is still the old level's price here, since UpdateTexts runs after.
             savingScript.coins -= upgrade_price;
+            UpdateTexts();
             // Recomputes capacity totals before assigning waiting chicks to the extra room.
             idle_Controller.CountMaxChicks();
-            UpdateTexts();
             idle_Controller.AssignChicksToBuildings();
             if (lastMasterLvl != masterLvl)
             {
