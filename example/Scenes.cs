@@ -310,12 +310,12 @@ public static class Scenes
             BuildCastle(n, canvas);
         }
 
-        GameObject flag = WithAnimator(Go("finish_flag", null, 130, 0));
+        GameObject flag = WithAnimator(Go("finish_flag", null, 200, 0));
         Box(flag, 4, 20);
         var finishFlag = flag.AddComponent<Level_FinishFlag>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject firework = Inactive(WithAnimator(Go("firework_" + i, flag, 130 + 10 * i, 30)));
+            GameObject firework = Inactive(WithAnimator(Go("firework_" + i, flag, 200 + 10 * i, 30)));
             firework.AddComponent<ParticleController>();
             Set(finishFlag, "firework_" + i, firework);
         }
@@ -372,32 +372,31 @@ public static class Scenes
     {
         GameObject castle = Go("castle", null, 115, 0);
         Box(castle, 2, 20);
-        GameObject boss = Inactive(Go("castle_boss", null, 160, 0));
+        GameObject boss = Inactive(Go("castle_boss", null, 250, 0));
         GameObject bars = WithAnimator(Ui("black_bars", canvas, 0, 0, 800, 600, false));
         GameObject speaker = Ui("image_speaker", bars, -300, -250, 60, 60, false);
         speaker.AddComponent<Image>();
         TextMeshProUGUI text = Text("text_dialogue", bars, 0, -250);
-        List<Sprite> speakers = Blanks("speaker_boss", "speaker_bunny");
         if (n == 1)
         {
-            var dialogue = bars.AddComponent<DialogueControllerBoss1>();
-            Set(dialogue, "go_image_speaker", speaker);
-            Set(dialogue, "text_dialogue", text);
-            Set(dialogue, "sprites_speaker", speakers);
-            var cutScene = castle.AddComponent<CutScene_lvl_1_castle>();
-            Set(cutScene, "blackBars", bars);
-            Set(cutScene, "boss", boss);
+            Castle<DialogueControllerBoss1, CutScene_lvl_1_castle>(castle, boss, bars, speaker, text);
         }
         else
         {
-            var dialogue = bars.AddComponent<DialogueControllerBoss3>();
-            Set(dialogue, "go_image_speaker", speaker);
-            Set(dialogue, "text_dialogue", text);
-            Set(dialogue, "sprites_speaker", speakers);
-            var cutScene = castle.AddComponent<CutScene_lvl_3_castle>();
-            Set(cutScene, "blackBars", bars);
-            Set(cutScene, "boss", boss);
+            Castle<DialogueControllerBoss3, CutScene_lvl_3_castle>(castle, boss, bars, speaker, text);
         }
+    }
+
+    static void Castle<TDialogue, TCutScene>(GameObject castle, GameObject boss, GameObject bars, GameObject speaker, TextMeshProUGUI text)
+        where TDialogue : MonoBehaviour where TCutScene : MonoBehaviour
+    {
+        var dialogue = bars.AddComponent<TDialogue>();
+        Set(dialogue, "go_image_speaker", speaker);
+        Set(dialogue, "text_dialogue", text);
+        Set(dialogue, "sprites_speaker", Blanks("speaker_boss", "speaker_bunny"));
+        var cutScene = castle.AddComponent<TCutScene>();
+        Set(cutScene, "blackBars", bars);
+        Set(cutScene, "boss", boss);
     }
 
     static void BuildMap()

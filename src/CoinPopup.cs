@@ -17,10 +17,15 @@ public class CoinPopup : MonoBehaviour
 
         if (Vector2.Distance(transform.position, target.transform.position) < 0.2f)
         {
-            SavingScript.instance.coins += amountInOnePopup;
+            HandOver();
             Idle_UI.Instance.UpdateTexts();
             SoundManager.Instance.OtherIconAddSound();
             gameObject.SetActive(false);
         }
+    }
+
+    protected virtual void HandOver()
+    {
+        SavingScript.instance.coins += amountInOnePopup;
     }
 }

@@ -219,11 +219,7 @@ public class FarmTests : GameTest
         Engine.Run(2);
         Assert.Equal(0, Camera.main.transform.position.x);
 
-        Save.coins = 9;
-        Click(button);
-        Assert.Equal("9", SaveSystem.GetString("coins"));
-        Engine.Run(0.7f);
-        Assert.Equal(scene, Scene);
+        ClickSavesAndLoads(button, scene);
     }
 
     [Fact]

@@ -102,6 +102,16 @@ public abstract class GameTest : IDisposable
         return Get<Animator>(name).state;
     }
 
+    /// <summary>Clicks a button that saves and loads a scene, and checks both.</summary>
+    protected static void ClickSavesAndLoads(string button, int scene)
+    {
+        Save.coins = 9;
+        Click(button);
+        Assert.Equal("9", SaveSystem.GetString("coins"));
+        Engine.Run(0.7f);
+        Assert.Equal(scene, Scene);
+    }
+
     protected static void Put(string name, float x, float y)
     {
         Find(name).transform.position = new Vector3(x, y);

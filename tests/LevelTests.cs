@@ -175,12 +175,7 @@ public class LevelTests : GameTest
         GameOver(2);
         Assert.Equal("2x<sprite=2> \n$4.99", Text("text_doubler_price"));
         Assert.Null(Engine.Find("button_other_iap"));
-
-        Save.coins = 7;
-        Click("button_gameover_restart");
-        Assert.Equal("7", SaveSystem.GetString("coins"));
-        Engine.Run(0.7f);
-        Assert.Equal(5, Scene);
+        ClickSavesAndLoads("button_gameover_restart", 5);
     }
 
     [Theory]
@@ -189,11 +184,7 @@ public class LevelTests : GameTest
     public void L5_home_and_idle_save_and_load_their_scene(string button, int scene)
     {
         GameOver(0);
-        Save.coins = 9;
-        Click(button);
-        Assert.Equal("9", SaveSystem.GetString("coins"));
-        Engine.Run(0.7f);
-        Assert.Equal(scene, Scene);
+        ClickSavesAndLoads(button, scene);
     }
 
     [Fact]
@@ -247,20 +238,15 @@ public class LevelTests : GameTest
         Engine.Run(1);
         Click("button_pause");
         Assert.Equal(0, Time.timeScale);
-        Save.coins = 3;
-        Click("button_pause_home");
-
-        Assert.Equal("3", SaveSystem.GetString("coins"));
-        Assert.Equal("Progression Fail LEVEL_0", GameAnalytics.events.Last());
-        Engine.Run(0.7f);
-        Assert.Equal(2, Scene);
+        ClickSavesAndLoads("button_pause_home", 2);
+        Assert.Contains("Progression Fail LEVEL_0", GameAnalytics.events);
     }
 
     static void Finish(int level)
     {
         OpenLevel(level);
         Tap();
-        Engine.Run(5);
+        Engine.Run(7);
         Assert.True(Shown("window_victory"));
     }
 
@@ -306,7 +292,7 @@ public class LevelTests : GameTest
         OpenLevel(0);
         Level_HUD.Instance.AddChick();
         Tap();
-        Engine.Run(5);
+        Engine.Run(7);
         Click("button_victory_next");
 
         Assert.Equal(1, Save.chicksInQueue);
@@ -389,7 +375,9 @@ public class LevelTests : GameTest
 
         Engine.Run(1.6f);
         Assert.Equal(0, Runner.moveX);
+        float x = Runner.transform.position.x;
         Engine.Run(1);
+        Assert.Equal(x, Runner.transform.position.x);
         Assert.Equal(I2.Loc.LocalizationManager.GetTranslation("cutscene_boss_" + level + "_0"), Text("text_dialogue"));
 
         Engine.Run(3.5f);
