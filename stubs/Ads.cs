@@ -16,7 +16,6 @@ namespace Ads
 
         public readonly string name;
         public int interstitialsShown;
-        public int rewardedShown;
 
         AdNetwork(string name) { this.name = name; }
 
@@ -32,7 +31,6 @@ namespace Ads
         public void ShowRewarded(Action<bool> onClosed)
         {
             bool watched = RewardedLoaded && !SkipRewarded;
-            if (RewardedLoaded) rewardedShown++;
             Debug.Log(name + ": rewarded ad " + (watched ? "watched" : "not watched"));
             Engine.Post(() => onClosed(watched));
         }
@@ -41,8 +39,8 @@ namespace Ads
         {
             RewardedLoaded = true;
             SkipRewarded = false;
-            AdMob.interstitialsShown = AdMob.rewardedShown = 0;
-            UnityAds.interstitialsShown = UnityAds.rewardedShown = 0;
+            AdMob.interstitialsShown = 0;
+            UnityAds.interstitialsShown = 0;
         }
     }
 }

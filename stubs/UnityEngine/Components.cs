@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => triggers.Add(name);
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void Rebind() => state = null;
     }
 
@@ -103,7 +102,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         public Bounds bounds => new Bounds(transform.position + (Vector3)offset, size);
     }

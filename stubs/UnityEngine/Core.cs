@@ -162,11 +162,6 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string t) => tag == t;
-
-        public void SendMessage(string methodName)
-        {
-            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList()) Engine.Call(mb, methodName);
-        }
     }
 
     public class Component : Object
@@ -221,8 +216,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => Engine.Start(this, (IEnumerator)Engine.Call(this, methodName));
 
         public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.root == routine);
-
-        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == (object)this);
     }
 
     public class Transform : Component

@@ -11,11 +11,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 up => new Vector2(0, 1);
         public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 left => new Vector2(-1, 0);
-        public static Vector2 right => new Vector2(1, 0);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
@@ -61,7 +57,6 @@ namespace UnityEngine
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -173,7 +168,6 @@ namespace UnityEngine
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Abs(float f) => Math.Abs(f);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Clamp(float v, float lo, float hi) => v < lo ? lo : v > hi ? hi : v;
         public static int Clamp(int v, int lo, int hi) => v < lo ? lo : v > hi ? hi : v;
