@@ -98,7 +98,7 @@ public class LevelTests : GameTest
         // The countdown ends in game over while more fireballs hit the dead player.
         Engine.Run(6);
         Assert.True(Shown("window_gameover"));
-        Assert.False(Shown("window_revive"));
+        Assert.Equal("Level_Window_Revive_Hide", State("window_revive"));
     }
 
     [Fact]
