@@ -167,7 +167,11 @@ public static class Scenes
         GameObject managers = Go("managers");
         managers.AddComponent<GA_Init>();
 
+        // A new game starts with some coins and two chicks waiting for the farm (the example's
+        // levels hold no chick pickups).
         var savingScript = managers.AddComponent<SavingScript>();
+        savingScript.coins = 20;
+        savingScript.chicksInQueue = 2;
         savingScript.unlockPrice = new int[LastLevel + 1];
         savingScript.revivePrice = new int[LastLevel + 1];
         for (int i = 0; i <= LastLevel; i++)

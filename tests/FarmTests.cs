@@ -92,6 +92,7 @@ public class FarmTests : GameTest
         Engine.Run(1);
 
         Save.completedLvls = 2;
+        Save.coins = 0;
         Click("button_house_1_plus");
         Click("button_buy_building");
         Assert.Equal(0, House(1).lvl);

@@ -44,6 +44,7 @@ public class LevelTests : GameTest
     public void L2_pickups_count_once_into_the_HUD_and_the_saved_totals()
     {
         OpenLevel(0);
+        Save.coins = 0;
         Tap();
         Engine.Run(2.5f);
         Put("player", 85, 0);
@@ -290,6 +291,7 @@ public class LevelTests : GameTest
     public void L7_the_levels_chicks_join_the_farms_queue()
     {
         OpenLevel(0);
+        Save.chicksInQueue = 0;
         Level_HUD.Instance.AddChick();
         Tap();
         Engine.Run(7);

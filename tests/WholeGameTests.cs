@@ -66,6 +66,7 @@ public class WholeGameTests : GameTest
     public void G3_an_approved_purchase_gives_its_reward_with_the_reward_window()
     {
         Boot();
+        Save.coins = 0;
         Open(Scenes.Farm);
         UnityPurchasing.ApprovePurchases = true;
 
