@@ -19,6 +19,9 @@ public static class Scenes
 
     public static void Register()
     {
+        // The project's physics setting, at the scale of these scenes: a chick's hop lands within a
+        // second or so.
+        Physics2D.gravity = new Vector2(0, -100);
         Engine.AddScene(Boot, BuildBoot);
         Engine.AddScene(Farm, BuildFarm);
         Engine.AddScene(Map, BuildMap);
@@ -500,19 +503,22 @@ public static class Scenes
     static void BuildFarm()
     {
         GameObject canvas = Ui("Canvas", null, 0, 0, 0, 0, false);
-        GameObject floor = Go("floor", null, 200, -150);
+        // The floor's top (y -116.5) is where a chick stands at y -114.5, as Idle_ChickController
+        // places one.
+        GameObject floor = Go("floor", null, 200, -166.5f);
         floor.tag = "Floor";
         Box(floor, 1000, 100, false);
 
         GameObject chick = Engine.Prefab("chick");
         chick.AddComponent<SpriteRenderer>();
-        chick.AddComponent<Rigidbody2D>();
+        chick.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
         chick.AddComponent<Animator>();
+        Box(chick, 4, 4, false);
         var chickController = chick.AddComponent<Idle_ChickController>();
         Set(chickController, "heart", Inactive(WithAnimator(Go("heart", chick))));
         Set(chickController, "move_speed", 10f);
-        Set(chickController, "fly_height", 5f);
-        GameObject groundCheck = Go("ground_check", chick);
+        Set(chickController, "fly_height", 50f);
+        GameObject groundCheck = Go("ground_check", chick, 0, -2);
         groundCheck.AddComponent<Idle_ChickGroundCheck>();
         Box(groundCheck, 2, 2);
 
@@ -682,10 +688,11 @@ public static class Scenes
         chick.AddComponent<SpriteRenderer>();
         chick.AddComponent<Rigidbody2D>();
         chick.AddComponent<Animator>();
+        Box(chick, 4, 4, false);
         var chickController = chick.AddComponent<CutsceneChickController>();
         Set(chickController, "move_speed", 10f);
-        Set(chickController, "fly_height", 5f);
-        GameObject groundCheck = Go("cutscene_chick_ground_check", chick, -50, -105);
+        Set(chickController, "fly_height", 50f);
+        GameObject groundCheck = Go("cutscene_chick_ground_check", chick, -50, -107);
         groundCheck.AddComponent<CutsceneChickGroundCheck>().floor = floor;
         Box(groundCheck, 2, 2);
     }

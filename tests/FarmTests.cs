@@ -49,6 +49,13 @@ public class FarmTests : GameTest
         Assert.Equal(0, chicks[1].buildingIdx);
         Assert.True(chicks[1].transform.GetChild(0).gameObject.activeSelf);
         Assert.False(chicks[2].assigned);
+
+        // Dropped from the sky, the queued chicks land on the floor and walk.
+        Engine.Run(2);
+        float x = chicks[1].transform.position.x;
+        Engine.Frame();
+        Assert.True(chicks[1].firstGroundTouch && chicks[2].firstGroundTouch);
+        Assert.NotEqual(x, chicks[1].transform.position.x);
     }
 
     [Fact]
@@ -235,9 +242,9 @@ public class FarmTests : GameTest
         Assert.True(chick.firstGroundTouch);
         Assert.True(cutsceneChick.firstGroundTouch);
 
-        foreach (MonoBehaviour c in new MonoBehaviour[] { chick, cutsceneChick })
+        var both = new MonoBehaviour[] { chick, cutsceneChick };
+        foreach (MonoBehaviour c in both)
         {
-            Assert.True(c.GetComponent<Rigidbody2D>().forces.Count >= 2);
             Assert.Equal(RigidbodyConstraints2D.FreezeRotation, c.GetComponent<Rigidbody2D>().constraints);
             float before = c.transform.position.x;
             Engine.Frame();
@@ -246,7 +253,24 @@ public class FarmTests : GameTest
             Assert.Equal(after < before, c.GetComponent<SpriteRenderer>().flipX);
         }
 
-        Engine.Run(10);
+        // Each hop lifts a chick off the floor, where it stands at y -114.5, and it lands there again.
+        var hops = new int[2];
+        var aloft = new bool[2];
+        for (int frame = 0; frame < 600; frame++)
+        {
+            Engine.Frame();
+            for (int i = 0; i < 2; i++)
+            {
+                float y = both[i].transform.position.y;
+                if (y > -113.5f) aloft[i] = true;
+                else if (aloft[i] && Math.Abs(y + 114.5f) < 0.01f)
+                {
+                    hops[i]++;
+                    aloft[i] = false;
+                }
+            }
+        }
+        Assert.All(hops, h => Assert.True(h >= 2));
         Assert.InRange(chick.transform.position.x, -40.5f, 40.5f);
     }
 }

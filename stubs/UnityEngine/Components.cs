@@ -1,6 +1,8 @@
 // Stand-in for the game engine's built-in components: they keep what they are told, so that the
-// scripts run and the host can see the result. No renderer, no audio output, no rigidbody physics.
+// scripts run and the host can see the result. No renderer, no audio output; rigidbodies only fall
+// under gravity and land on solid colliders.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -89,13 +91,38 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
-    /// <summary>Keeps its constraints and the forces it was given; it does not move anything.</summary>
+    /// <summary>
+    /// A body of mass 1: forces change its velocity, it falls under Physics2D.gravity unless its y
+    /// is frozen, and it comes to rest on top of a solid collider that it falls onto. No rotation,
+    /// friction, bounce or collisions between bodies.
+    /// </summary>
     public class Rigidbody2D : Component
     {
         public RigidbodyConstraints2D constraints;
-        public readonly List<Vector2> forces = new List<Vector2>();
+        public Vector2 velocity;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => forces.Add(force);
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
+
+        // One physics step against the solid colliders of the objects without a body.
+        internal void Step(float dt, List<Collider2D> solids)
+        {
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
+            else velocity += Physics2D.gravity * dt;
+            Collider2D own = gameObject.GetComponents<Collider2D>().FirstOrDefault(c => c.enabled && !c.isTrigger);
+            float bottom = own ? own.bounds.min.y : 0;
+            transform.position += (Vector3)(velocity * dt);
+            if (!own || velocity.y >= 0) return;
+
+            // The highest top that the bottom passed in this step is where the fall ends.
+            Bounds b = own.bounds;
+            var grounds = solids.Select(s => s.bounds)
+                .Where(g => g.max.y <= bottom + 1e-4f && g.max.y > b.min.y && g.min.x < b.max.x && b.min.x < g.max.x).ToList();
+            if (grounds.Count == 0) return;
+            transform.position += new Vector3(0, grounds.Max(g => g.max.y) - b.min.y);
+            velocity.y = 0;
+        }
     }
 
     public class Collider2D : Behaviour
@@ -111,6 +138,9 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        internal static readonly Vector2 defaultGravity = new Vector2(0, -9.81f);
+        public static Vector2 gravity = defaultGravity;
+
         /// <summary>The first active collider on the mask's layers that overlaps the rectangle.</summary>
         public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask, float minDepth, float maxDepth)
         {
