@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Starts the game as the engine would: registers the scenes, loads scene 0 and runs the frame
 /// loop. `-- N` opens scene N after the boot instead of the farm. Each line on standard input is
-/// input: click NAME, click X Y, touch X Y, key escape, wait SECONDS, quit.
+/// input: click NAME, click X Y, touch X Y, move NAME X Y, key escape, wait SECONDS, look, quit.
 /// </summary>
 public static class Program
 {
@@ -36,7 +36,7 @@ public static class Program
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
-                Console.WriteLine("? " + line + " (click NAME | click X Y | touch X Y | key escape | wait SECONDS | quit)");
+                Console.WriteLine("? " + line + " (click NAME | click X Y | touch X Y | move NAME X Y | key escape | wait SECONDS | look | quit)");
             }
             logged = Print(logged);
         }
@@ -51,13 +51,20 @@ public static class Program
                 Engine.Frame();
                 break;
             case "click":
-                GameObject target = Engine.Find(words[1]) ?? throw new ArgumentException("no active object " + words[1]);
-                Input.Click(target.transform.position);
+                Input.Click(Named(words[1]).transform.position);
                 Engine.Frame();
                 break;
             case "touch":
                 Input.Touch(new Vector2(Number(words[1]), Number(words[2])));
                 Engine.Frame();
+                break;
+            // As a drag in the editor's scene view: the object is put there, and play goes on.
+            case "move":
+                Named(words[1]).transform.position = new Vector3(Number(words[2]), Number(words[3]));
+                Engine.Frame();
+                break;
+            case "look":
+                Look();
                 break;
             case "key" when words[1] == "escape":
                 Input.PressKey(KeyCode.Escape);
@@ -74,6 +81,26 @@ public static class Program
     static float Number(string word)
     {
         return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    static GameObject Named(string name)
+    {
+        return Engine.Find(name) ?? throw new ArgumentException("no active object " + name);
+    }
+
+    // What the world shows: each active object that shows, its position, its sprite and its
+    // animation state.
+    static void Look()
+    {
+        foreach (GameObject go in Engine.ActiveObjects().Where(Shows))
+        {
+            string line = "see " + go.name + " at " + (Vector2)go.transform.position;
+            SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+            if (renderer != null && renderer.sprite) line += ", sprite " + renderer.sprite.name;
+            Animator animator = go.GetComponent<Animator>();
+            if (animator != null && animator.state != null) line += ", playing " + animator.state;
+            Console.WriteLine(line);
+        }
     }
 
     // The active scene, what the game logged since the last print, and what the screen says: the

@@ -208,7 +208,7 @@ public static class Scenes
         levelManager.numberOfFireballsToSpawn = 10;
         GameObject fireball = Engine.Prefab("fireball");
         var fireballScript = fireball.AddComponent<Level_Fireball>();
-        fireballScript.speed = 20;
+        fireballScript.speed = 40;
         Box(fireball, 3, 3);
         levelManager.prefab_fireball = fireball;
         camera.AddComponent<ProCamera2D>();
@@ -222,6 +222,7 @@ public static class Scenes
         player.layer = PlayerLayer;
         player.AddComponent<Player>();
         Box(player, 4, 6, false);
+        camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
 
         // The UI: HUD, tap-to-start and the windows, each button wired to its handler.
         var levelUI = canvas.AddComponent<Level_UI>();
@@ -323,29 +324,33 @@ public static class Scenes
         for (int i = 0; i < 3; i++)
         {
             GameObject firework = Inactive(WithAnimator(Go("firework_" + i, flag, 200 + 10 * i, 30)));
-            firework.AddComponent<ParticleController>();
+            firework.AddComponent<ParticleController>().setactiveTime = 5;
             Set(finishFlag, "firework_" + i, firework);
         }
 
-        // Beside the run (y 100), where the tests put the player: the kill zone, a cannon, a fire
-        // wheel and a breakable block.
+        // Beside the run (y 100), where the player is put: the kill zone, a cannon shooting left
+        // toward a wall that takes its fireballs back, a fire wheel and a breakable block.
         GameObject killZone = Go("kill_zone", null, 0, 100);
         killZone.AddComponent<Level_KillPlayer>();
         Box(killZone, 10, 4);
 
-        GameObject cannon = WithAnimator(Go("cannon", null, 100, 100));
+        GameObject cannon = WithAnimator(Go("cannon", null, 160, 100));
         var canon = cannon.AddComponent<Level_Canon>();
-        Set(canon, "direction", 1);
+        Set(canon, "direction", -1);
         Set(canon, "coolDown", 1f);
+        GameObject wall = Go("wall", null, 40, 111);
+        wall.tag = "Floor";
+        Box(wall, 2, 10, false);
 
         GameObject wheel = Go("fire_wheel", null, 200, 100);
         var fireWheel = wheel.AddComponent<Level_FireWheel>();
         Set(fireWheel, "rotationDir", 1);
         Set(fireWheel, "rotationSpeed", 90f);
         fireWheel.fireballs = new List<GameObject>();
-        for (int i = 0; i < 2; i++)
+        // Two fireballs on the rim and one on the hub.
+        foreach (float x in new[] { 210f, 190f, 200f })
         {
-            GameObject ball = Go("wheel_fireball_" + i, wheel, 200 + (i == 0 ? 10 : -10), 100);
+            GameObject ball = Go("wheel_fireball_" + fireWheel.fireballs.Count, wheel, x, 100);
             ball.AddComponent<Level_KillPlayer>();
             Box(ball, 3, 3);
             fireWheel.fireballs.Add(ball);

@@ -1,5 +1,5 @@
 // Stand-in for the ProCamera2D camera rig: a list of camera targets with offsets, and a shake
-// component that remembers the last shake. It moves no camera.
+// component. It moves no camera; it logs each target added or removed and each shake.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,25 +15,25 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         void Awake() => Instance = this;
 
-        public void AddCameraTarget(Transform targetTransform) => CameraTargets.Add(targetTransform);
+        public void AddCameraTarget(Transform targetTransform)
+        {
+            CameraTargets.Add(targetTransform);
+            Debug.Log("Camera: target " + targetTransform.name + " added");
+        }
 
-        public void RemoveCameraTarget(Transform targetTransform, float duration = 0) => CameraTargets.Remove(targetTransform);
+        public void RemoveCameraTarget(Transform targetTransform, float duration = 0)
+        {
+            if (CameraTargets.Remove(targetTransform)) Debug.Log("Camera: target " + targetTransform.name + " removed");
+        }
     }
 
     public class ProCamera2DShake : MonoBehaviour
     {
         public static ProCamera2DShake Instance { get; private set; }
 
-        /// <summary>The duration and strength of the last shake, zero before any.</summary>
-        public float LastDuration;
-        public Vector2 LastStrength;
-
         void Awake() => Instance = this;
 
-        public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default(Vector3), float smoothness = 0.1f, bool ignoreTimeScale = false)
-        {
-            LastDuration = duration;
-            LastStrength = strength;
-        }
+        public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default(Vector3), float smoothness = 0.1f, bool ignoreTimeScale = false) =>
+            Debug.Log("Camera: shake " + duration + " s, strength " + strength);
     }
 }

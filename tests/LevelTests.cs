@@ -76,7 +76,7 @@ public class LevelTests : GameTest
 
     [Theory]
     [InlineData(0, 100, 0)]       // the kill zone
-    [InlineData(120, 111, 2.5f)]  // a fireball from the cannon, out of Level_Manager's pool
+    [InlineData(94, 111, 3)]      // a fireball from the cannon, out of Level_Manager's pool
     [InlineData(200, 110, 1.5f)]  // the fire wheel, turning a fireball onto the player
     public void L3_hazards_kill_the_player_and_open_the_revive_window(float x, float y, float seconds)
     {
@@ -92,8 +92,8 @@ public class LevelTests : GameTest
     public void L3_a_fireball_does_not_kill_a_dead_player_twice()
     {
         OpenLevel(0);
-        Put("player", 120, 111);
-        Engine.Run(2.5f);
+        Put("player", 94, 111);
+        Engine.Run(3);
         Assert.True(Runner.playerDead);
 
         // The countdown ends in game over while more fireballs hit the dead player.
@@ -260,7 +260,7 @@ public class LevelTests : GameTest
         Assert.Equal("+1<sprite=2>", Text("text_victory_carrots"));
         Assert.Equal("+2<sprite=0>", Text("text_victory_coins"));
         Assert.Equal("+0<sprite=1>", Text("text_victory_chicks"));
-        Engine.Run(2);
+        Engine.Run(5);
         Assert.Equal("ui_star_int_big_fill", State("victory_star_m"));
 
         // Each firework played and switched itself off after setactiveTime.
@@ -384,7 +384,7 @@ public class LevelTests : GameTest
 
         Engine.Run(3.5f);
         Assert.NotNull(Engine.Find("castle_boss"));
-        Assert.Equal(2.4f, ProCamera2DShake.Instance.LastDuration);
+        Assert.Contains("Camera: shake 2.4 s, strength (8.00, 8.00)", Engine.Log);
 
         Engine.Run(2);
         Assert.Equal(1, Runner.moveX);

@@ -216,14 +216,13 @@ public class WholeGameTests : GameTest
     {
         Boot();
         Open(Scenes.Map);
-        AudioSource sfx = Get<AudioSource>("sfx");
         Click("button_settings");
-        Assert.Equal("button", sfx.played.Last());
+        Assert.Equal("Sound: button", Engine.Log.Last());
 
         Click("button_sfx");
-        int played = sfx.played.Count;
+        int sounds = Engine.Log.Count;
         Click("button_music");
         Click("button_language");
-        Assert.Equal(played, sfx.played.Count);
+        Assert.DoesNotContain("Sound: button", Engine.Log.Skip(sounds));
     }
 }

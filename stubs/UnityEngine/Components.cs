@@ -156,26 +156,25 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Remembers what it played aloud (nothing while muted).</summary>
+    /// <summary>Logs each clip it plays aloud (nothing while muted).</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
         public bool mute;
         public bool isPlaying;
-        public readonly List<string> played = new List<string>();
 
         public void Play()
         {
             isPlaying = true;
-            if (!mute && clip) played.Add(clip.name);
+            PlayOneShot(clip);
         }
 
         public void Stop() => isPlaying = false;
 
         public void PlayOneShot(AudioClip c)
         {
-            if (!mute && c) played.Add(c.name);
+            if (!mute && c) Debug.Log("Sound: " + c.name);
         }
     }
 }
