@@ -307,9 +307,9 @@ public class Level_UI : MonoBehaviour {
 
     public void PauseButton()
     {
-        // Pausing is refused while any other panel, including tap-to-start, is up. oldDir keeps
-        // the running direction so the next tap resumes it.
-        if (visible_gameOverPanel == false && visible_revivePanel == false && visible_pausePanel == false && visible_tapTostartPanel == false)
+        // Pausing is refused while any other panel, including victory and tap-to-start, is up.
+        // oldDir keeps the running direction so the next tap resumes it.
+        if (visible_gameOverPanel == false && visible_revivePanel == false && visible_pausePanel == false && visible_tapTostartPanel == false && visible_victoryPanel == false)
         {
             Time.timeScale = 0;
             PausePanelStatus(true);

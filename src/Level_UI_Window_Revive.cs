@@ -119,6 +119,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
         player.Respawn();
         level_UI.RevivePanelStatus(false);
         timerActive = false;
+        CancelInvoke("StartTimer");
 
         // Faces the player the way the spawn checkpoint specifies, or direction 1 when the spawn
         // point has no Checkpoint.
@@ -149,6 +150,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
         player.Respawn();
         level_UI.RevivePanelStatus(false);
         timerActive = false;
+        CancelInvoke("StartTimer");
 
         if (GameManager.instance.LevelSpawnPoint.GetComponent<Checkpoint>() != null)
         {

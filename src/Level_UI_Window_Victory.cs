@@ -89,9 +89,10 @@ public class Level_UI_Window_Victory : MonoBehaviour
 
     public void UpdateWindowX2Carrots()
     {
-        // Doubles on every call, so two calls give four times the original count.
+        // The reward is given once: the button is no longer interactable after it.
         carrotsCollected = carrotsCollected * 2;
         text_carrots.text = "<color=#FFCE3B>+" + carrotsCollected.ToString() + "</color><sprite=2>";
+        x2ADButton.interactable = false;
     }
 
     /// <summary>

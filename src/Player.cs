@@ -48,6 +48,11 @@ public class Player : MonoBehaviour
 
     public void Die()
     {
+        // A dead player is not killed again.
+        if (playerDead)
+        {
+            return;
+        }
         playerDead = true;
         playerStart = false;
         moveX = 0;

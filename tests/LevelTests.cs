@@ -88,12 +88,14 @@ public class LevelTests : GameTest
         Assert.True(Shown("window_revive"));
     }
 
-    [Fact]
-    public void L3_a_fireball_does_not_kill_a_dead_player_twice()
+    [Theory]
+    [InlineData(94, 111, 3)]      // the cannon's fireballs
+    [InlineData(200, 110, 1.5f)]  // the fire wheel
+    public void L3_a_dead_player_is_not_killed_twice(float x, float y, float seconds)
     {
         OpenLevel(0);
-        Put("player", 94, 111);
-        Engine.Run(3);
+        Put("player", x, y);
+        Engine.Run(seconds);
         Assert.True(Runner.playerDead);
 
         // The countdown ends in game over while more fireballs hit the dead player.
@@ -160,6 +162,10 @@ public class LevelTests : GameTest
         Assert.False(Runner.playerDead);
         Assert.Equal(Vector3.zero, Runner.transform.position);
         Assert.Equal(20, Save.carrots);
+
+        // Revived before its countdown began, the window does not start it afterwards.
+        Engine.Run(4);
+        Assert.False(Shown("window_gameover"));
     }
 
     static void GameOver(int level)
@@ -278,6 +284,9 @@ public class LevelTests : GameTest
     {
         Finish(0);
         Save.starsCollected[0] = 1;
+        Input.PressKey(KeyCode.Escape);
+        Engine.Frame();
+        Assert.False(Shown("window_pause"));
         Click("button_victory_home");
 
         Assert.Equal(3, Save.starsCollected[0]);
@@ -315,9 +324,11 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L7_x2_carrots_by_ad_adds_the_levels_carrots_once_more()
+    public void L7_x2_carrots_by_ad_adds_the_levels_carrots_once_more_and_only_once()
     {
         Finish(0);
+        Click("button_x2_carrots");
+        Engine.Frame();
         Click("button_x2_carrots");
         Engine.Frame();
 
