@@ -147,6 +147,11 @@ public static class Scenes
         storeScript.pack_amount_4_coins = 500;
         storeScript.pack_amount_4_carrots = 50;
         Btn("button_store_exit", store, 180, 130, storeScript.HideStore);
+        for (int i = 0; i < 3; i++)
+        {
+            int pack = i;
+            Btn("button_store_pack_" + i, store, -100 + 100 * i, 0, () => storeScript.BuyPack(pack));
+        }
 
         GameObject reward = Window("reward_window", canvas, 0, 0);
         var rewardWindow = reward.AddComponent<RewardWindow>();
@@ -453,7 +458,7 @@ public static class Scenes
         var lvlSelection = Go("lvl_selection").AddComponent<Menu_LvlSelection>();
         Set(lvlSelection, "bunny", bunnyController);
         lvlSelection.button_play = Btn("button_play", canvas, 0, -250, lvlSelection.Button_Play).gameObject;
-        lvlSelection.button_noads = Btn("button_map_noads", canvas, 380, 300, null).gameObject;
+        lvlSelection.button_noads = Btn("button_map_noads", canvas, 380, 300, lvlSelection.Button_NoADS).gameObject;
         lvlSelection.hand = Ui("hand", canvas, 0, -300, 20, 20, false);
         var handMovement = lvlSelection.hand.AddComponent<MenuObjectMovement>();
         Set(handMovement, "origPos", new Vector2(0, -300));

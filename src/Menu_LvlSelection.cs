@@ -86,4 +86,9 @@ public class Menu_LvlSelection : MonoBehaviour
         savingScript.SaveAllData();
         loadingScreenController.StartLoading(savingScript.targetLvl + 3, true);
     }
+
+    public void Button_NoADS()
+    {
+        IAPController.Instance.BuySomeNonConsumableProduct(0);
+    }
 }

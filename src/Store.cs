@@ -58,6 +58,14 @@ public class Store : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The pack buttons: consumable 0 and 1 are the coin packs, 2 the special offer.
+    /// </summary>
+    public void BuyPack(int nr)
+    {
+        IAPController.Instance.BuySomeConsumableProduct(nr);
+    }
+
     private void UnactivePanel()
     {
         canvasGroup.alpha = 0;

@@ -112,6 +112,18 @@ public abstract class GameTest : IDisposable
         Assert.Equal(scene, Scene);
     }
 
+    /// <summary>Clicks a purchase button: the store declines it with the error message for its product.</summary>
+    protected static void Declined(string button, string product)
+    {
+        Click(button);
+        Assert.Equal("Please wait", Text("text_message_header"));
+        Engine.Frame();
+        Assert.Equal("PURCHASING ERROR", Text("text_message_header"));
+        Assert.StartsWith("CANT BUY PRODUCT: '" + product + "'", Text("text_message"));
+        Click("button_message_exit");
+        Engine.Run(1);
+    }
+
     protected static void Put(string name, float x, float y)
     {
         Find(name).transform.position = new Vector3(x, y);

@@ -198,15 +198,8 @@ public class LevelTests : GameTest
     public void L5_no_ads_and_the_doubler_go_to_the_store_which_declines()
     {
         GameOver(0);
-        foreach (string button in new[] { "button_noads", "button_doubler" })
-        {
-            Click(button);
-            Assert.Equal("Please wait", Text("text_message_header"));
-            Engine.Frame();
-            Assert.Equal("PURCHASING ERROR", Text("text_message_header"));
-            Click("button_message_exit");
-            Engine.Run(1);
-        }
+        Declined("button_noads", "remove_ads");
+        Declined("button_doubler", "carrots_doubler");
         Assert.Equal(0, Save.removedADS);
         Assert.Equal(0, Save.carrotDoubler_iap);
     }

@@ -63,21 +63,28 @@ public class WholeGameTests : GameTest
     }
 
     [Fact]
-    public void G3_an_approved_purchase_gives_its_reward_with_the_reward_window()
+    public void G3_a_store_pack_is_declined_and_once_approved_gives_its_reward_with_the_reward_window()
     {
         Boot();
         Save.coins = 0;
+        Save.completedLvls = 2;
         Open(Scenes.Farm);
-        UnityPurchasing.ApprovePurchases = true;
+        Click("button_house_1_plus");
+        Click("button_buy_building");
+        Declined("button_store_pack_0", "coin_pack_1");
+        Assert.Equal(0, Save.coins);
 
-        IAPController.Instance.BuySomeConsumableProduct(0);
+        UnityPurchasing.ApprovePurchases = true;
+        Click("button_store_pack_0");
         Engine.Run(1);
         Assert.Equal(100, Save.coins);
         Assert.True(Shown("reward_window"));
         Assert.Equal("Coin pack", Text("text_reward_title"));
         Assert.Equal("iap_coin_pack_1", Get<Image>("image_reward_icon").sprite.name);
 
-        IAPController.Instance.BuySomeConsumableProduct(2);
+        Click("button_reward_exit");
+        Engine.Run(1);
+        Click("button_store_pack_2");
         Engine.Run(1);
         IAPController.Instance.BuySomeNonConsumableProduct(1);
         Engine.Run(1);
@@ -87,14 +94,18 @@ public class WholeGameTests : GameTest
     }
 
     [Fact]
-    public void G3_remove_ads_hides_the_maps_button_and_restore_on_apple_gives_it_back()
+    public void G3_the_maps_no_ads_button_buys_remove_ads_which_hides_it_and_restore_on_apple_gives_it_back()
     {
         Boot();
         Open(Scenes.Map);
+        Declined("button_map_noads", "remove_ads");
+        Assert.Equal(0, Save.removedADS);
+
         UnityPurchasing.ApprovePurchases = true;
-        IAPController.Instance.BuySomeNonConsumableProduct(0);
+        Click("button_map_noads");
         Engine.Run(1);
         Assert.Equal(1, Save.removedADS);
+        Assert.True(Shown("reward_window"));
         Assert.Null(Engine.Find("button_map_noads"));
 
         Click("button_reward_exit");
