@@ -543,6 +543,10 @@ public static class Scenes
             idleController.buildings.Add(BuildHouse(i));
         }
 
+        // Idle_UI loads the saved state at its Start: after the chicks' and houses' Starts, before
+        // the food panel's.
+        var idleUI = Go("idle_ui").AddComponent<Idle_UI>();
+
         // The food panel: 16 slots, and the refill panel beside them.
         GameObject foodPanel = WithAnimator(Ui("food_panel", canvas, 0, 150, 130, 130, false));
         var food = foodPanel.AddComponent<Idle_UIFoodPanel>();
@@ -576,9 +580,7 @@ public static class Scenes
 
         BuildIntro(canvas, floor);
 
-        // Idle_UI last, so the scripts above have started when it loads the saved state.
         GameObject top = Ui("panel_top", canvas, 0, 300, 800, 40, false);
-        var idleUI = Go("idle_ui").AddComponent<Idle_UI>();
         Set(idleUI, "text_coins", Text("text_coins", top, -100, 300));
         Set(idleUI, "text_chicks", Text("text_chicks", top, 0, 300));
         Set(idleUI, "text_carrots", Text("text_carrots", top, 100, 300));

@@ -52,6 +52,7 @@ public class FoodPopup : MonoBehaviour
     private void Awake()
     {
         rectTransform = GetComponent<RectTransform>();
+        phase2_speed = phase2_startSpeed;
     }
 
     void Start()
@@ -82,6 +83,7 @@ public class FoodPopup : MonoBehaviour
         }
         point_3 = point_2 - point_0;
         point_4 = point_0 + (point_2 - point_0) / 2;
+        height = Random.Range(height_min, height_max);
 
         int temp = Random.Range(0, 2);
         if (temp == 0)

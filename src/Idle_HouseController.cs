@@ -164,6 +164,7 @@ public class Idle_HouseController : MonoBehaviour
         cameraMovementMenu.StartMoveToExactPoint(cameraPosIDX);
         if (!panelExtended)
         {
+            CancelInvoke("SetInfoPanelMoreInactive");
             panel_info_more.SetActive(true);
             panelExtended = true;
             anim_panel_info_more.SetTrigger("show");
@@ -174,8 +175,7 @@ public class Idle_HouseController : MonoBehaviour
         }
         else
         {
-            // Deactivation waits for the hide animation; reopening within 0.8 s still leaves this
-            // pending.
+            // Deactivation waits for the hide animation; reopening within 0.8 s cancels it.
             Invoke("SetInfoPanelMoreInactive", 0.8f);
             panelExtended = false;
             anim_panel_info_more.SetTrigger("hide");

@@ -207,9 +207,9 @@ public class Idle_UI : MonoBehaviour
             }
         }
 
-        if (spawnedPopUps < amount)
+        if (spawnedPopUps < _amount)
         {
-            savingScript.food += (amount - spawnedPopUps) * _amountInOnePopup;
+            savingScript.food += (_amount - spawnedPopUps) * _amountInOnePopup;
         }
     }
 

@@ -45,6 +45,8 @@ public class Idle_UIFoodPanel : MonoBehaviour
     private void Awake()
     {
         animator = GetComponent<Animator>();
+        // Idle_UI.Start may raise the load event before this panel's Start.
+        savingScript = SavingScript.instance;
 
         // Load can later replace this with the saved value.
         refillTime = refillTimeStart;
@@ -96,12 +98,16 @@ public class Idle_UIFoodPanel : MonoBehaviour
         }
     }
 
-    private void ShowRefillPanel()
+    private void ShowRefillPanel(bool _loaded = false)
     {
         if (!refillPanelShowed)
         {
-            // Once per empty grid, grants 2 food per built house. With 3 houses that is 6.
-            savingScript.food += 2 * savingScript.buildedHouses;
+            // Once per empty grid, grants 2 food per built house. With 3 houses that is 6. A grid
+            // that was empty when saved got it before.
+            if (!_loaded)
+            {
+                savingScript.food += 2 * savingScript.buildedHouses;
+            }
 
             UpdateSlider();
 
@@ -110,7 +116,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
             // Prevents a second counter when a countdown restored by Load is still running.
             if (!coroutineStarted)
             {
-                StartCoroutine(RefillCounter());
+                StartCoroutine("RefillCounter");
             }
         }
     }
@@ -140,8 +146,8 @@ public class Idle_UIFoodPanel : MonoBehaviour
 
     public void Refill()
     {
-        StopCoroutine(RefillCounter());
-        // A counter that is running sees this flag and exits after its current wait.
+        StopCoroutine("RefillCounter");
+        // A stopped counter can't clear its flag, so it is cleared here.
         coroutineStarted = false;
 
         refillPanel.SetActive(false);
@@ -254,7 +260,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
             }
             else
             {
-                ShowRefillPanel();
+                ShowRefillPanel(true);
             }
         }
     }

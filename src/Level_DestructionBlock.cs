@@ -65,7 +65,7 @@ public class Level_DestructionBlock : MonoBehaviour
         // Only a player found just below the block counts as a hit from underneath.
         if (CheckColInDir(Vector2.down, player_layer))
         {
-            if (player.transform.position.x < transform.position.x + 2f ||
+            if (player.transform.position.x < transform.position.x + 2f &&
                player.transform.position.x > transform.position.x - 2f)
             {
                 Destroy(gameObject);

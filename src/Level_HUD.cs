@@ -178,6 +178,7 @@ public class Level_HUD : MonoBehaviour
     public void AddChick()
     {
         chicks++;
+        UpdateChicksText();
     }
 
     public void ShowTextsPanel()

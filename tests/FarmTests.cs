@@ -211,6 +211,12 @@ public class FarmTests : GameTest
         Assert.Equal("022 <sprite=0>", Text("text_coins"));
         Assert.Equal(2, Save.food);
         Assert.Equal(0, Save.foodAmountToAdd);
+
+        // More than the 20 pop-ups in the pool: the ones that can't fly are credited at once.
+        Save.foodAmountToAdd = 22;
+        Idle_UI.Instance.InstantiateFoodPopup(Find("popup_target_food"), 22, null, 1, false);
+        Engine.Run(5);
+        Assert.Equal(24, Save.food);
     }
 
     [Theory]

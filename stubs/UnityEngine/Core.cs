@@ -213,9 +213,11 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) => Engine.Start(this, (IEnumerator)Engine.Call(this, methodName));
+        public Coroutine StartCoroutine(string methodName) => Engine.Start(this, (IEnumerator)Engine.Call(this, methodName), methodName);
 
         public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.root == routine);
+
+        public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == (object)this && r.method == methodName);
     }
 
     public class Transform : Component
