@@ -186,10 +186,10 @@ public class Idle_ChickController : MonoBehaviour
 
     void OnEnable()
     {
-        SavingScript.saveAllDataEvent += new SavingScript.Delegate(Save);
+        SavingScript.saveAllDataEvent += Save;
     }
     void OnDisable()
     {
-        SavingScript.saveAllDataEvent -= new SavingScript.Delegate(Save);
+        SavingScript.saveAllDataEvent -= Save;
     }
 }

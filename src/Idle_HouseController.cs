@@ -379,12 +379,12 @@ public class Idle_HouseController : MonoBehaviour
     }
     void OnEnable()
     {
-        SavingScript.saveAllDataEvent += new SavingScript.Delegate(Save);
-        SavingScript.loadAllDataEvent += new SavingScript.Delegate(Load);
+        SavingScript.saveAllDataEvent += Save;
+        SavingScript.loadAllDataEvent += Load;
     }
     void OnDisable()
     {
-        SavingScript.saveAllDataEvent -= new SavingScript.Delegate(Save);
-        SavingScript.loadAllDataEvent -= new SavingScript.Delegate(Load);
+        SavingScript.saveAllDataEvent -= Save;
+        SavingScript.loadAllDataEvent -= Load;
     }
 }
