@@ -242,7 +242,7 @@ public class Cutscene_intro : MonoBehaviour
     IEnumerator AnimateText(string _text_id, bool _left, TextMeshProUGUI _text)
     {
         animatingText = true;
-        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id, true, 0, true, false, null, null);
+        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id);
 
         _text.SetText(text);
         // Forces a layout now so textInfo.characterCount is filled for the new text before it is

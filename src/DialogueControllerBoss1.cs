@@ -101,7 +101,7 @@ public class DialogueControllerBoss1 : MonoBehaviour
     IEnumerator AnimateText(string _text_id)
     {
         animatingText = true;
-        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id, true, 0, true, false, null, null);
+        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id);
 
         for (int i = 0; i < text.Length + 1; i++)
         {

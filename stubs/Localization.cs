@@ -13,7 +13,7 @@ namespace I2.Loc
         public static string CurrentLanguage { get; set; } = "English";
 
         /// <summary>The term's text in the current language; a missing term gives the term itself.</summary>
-        public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, object localParametersRoot = null, string overrideLanguage = null)
+        public static string GetTranslation(string Term)
         {
             if (terms == null) terms = Read(Path.Combine(AppContext.BaseDirectory, "Resources", "I2Languages.csv"));
             return terms.TryGetValue(Term, out string text) ? text : Term;
