@@ -101,6 +101,6 @@ public class Level_DestructionBlock : MonoBehaviour
         }
 
         // The depth range takes in colliders at any z.
-        return (bool)Physics2D.OverlapArea(c1, c2, layer, -Mathf.Infinity, Mathf.Infinity);
+        return Physics2D.OverlapArea(c1, c2, layer, -Mathf.Infinity, Mathf.Infinity);
     }
 }

@@ -112,7 +112,7 @@ public class Menu_BunnyController : MonoBehaviour
     {
         if (collision.CompareTag("menu_waypoint"))
         {
-            savingScript.activeLvl = (collision.GetComponentInParent<Menu_WaypointController>().lvlNumber);
+            savingScript.activeLvl = collision.GetComponentInParent<Menu_WaypointController>().lvlNumber;
         }
         // Runs on every trigger, not only waypoints, so reaching the target by any contact stops
         // the walk and shows the play button.

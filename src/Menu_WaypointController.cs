@@ -52,7 +52,7 @@ public class Menu_WaypointController : MonoBehaviour
         savingScript = SavingScript.instance;
         menu_LvlSelection = Menu_LvlSelection.Instance;
 
-        text_lvlNumber.text = (lvlNumber).ToString();
+        text_lvlNumber.text = lvlNumber.ToString();
         // starsCollected is indexed by lvlNumber, so every flag number must be a valid index
         // there.
         SetStars(savingScript.starsCollected[lvlNumber]);

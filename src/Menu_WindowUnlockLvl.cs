@@ -60,7 +60,7 @@ public class Menu_WindowUnlockLvl : MonoBehaviour
 
         // unlockPrice must have an entry for each level number that can open this window.
         price = savingScript.unlockPrice[_lvlNumber];
-        text_level.text = "-" + I2.Loc.LocalizationManager.GetTranslation("Level") + " " + (_lvlNumber).ToString() + "-";
+        text_level.text = "-" + I2.Loc.LocalizationManager.GetTranslation("Level") + " " + _lvlNumber.ToString() + "-";
     }
 
     public void PlayPreviousLevel()

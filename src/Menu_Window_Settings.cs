@@ -102,7 +102,7 @@ public class Menu_Window_Settings : MonoBehaviour
 
     private void UpdateVersionTxt()
     {
-        text_version.text = "- v" + Application.version.ToString() + " -";
+        text_version.text = "- v" + Application.version + " -";
     }
 
     private void UpdateLanguageTxt()
