@@ -16,13 +16,11 @@ public class DebugFunctions : MonoBehaviour
 
     private void Start()
     {
-        bool convertedBool = false;
-
         text_completed_lvls.text = "COMPLETED LVLS: " + SavingScript.instance.completedLvls.ToString();
 
         // unlockedLocks holds numbers, so any value other than zero shows as True; at least six
         // entries must exist.
-        convertedBool = System.Convert.ToBoolean(SavingScript.instance.unlockedLocks[0]);
+        bool convertedBool = System.Convert.ToBoolean(SavingScript.instance.unlockedLocks[0]);
         text_unlocked_lock_0.text = "LOCK 0: " + convertedBool.ToString();
 
         convertedBool = System.Convert.ToBoolean(SavingScript.instance.unlockedLocks[1]);
@@ -55,8 +53,7 @@ public class DebugFunctions : MonoBehaviour
     {
         SavingScript.instance.unlockedLocks[n] = 1;
 
-        bool convertedBool = false;
-        convertedBool = System.Convert.ToBoolean(SavingScript.instance.unlockedLocks[n]);
+        bool convertedBool = System.Convert.ToBoolean(SavingScript.instance.unlockedLocks[n]);
         TextMeshProUGUI[] lockTexts = { text_unlocked_lock_0, text_unlocked_lock_1, text_unlocked_lock_2, text_unlocked_lock_3, text_unlocked_lock_4, text_unlocked_lock_5 };
         TextMeshProUGUI lockText = (n >= 0 && n < lockTexts.Length) ? lockTexts[n] : text_unlocked_lock_0;
         lockText.text = "LOCK " + n.ToString() + ": " + convertedBool.ToString();

@@ -85,8 +85,7 @@ public class FoodPopup : MonoBehaviour
         point_4 = point_0 + (point_2 - point_0) / 2;
         height = Random.Range(height_min, height_max);
 
-        int temp = Random.Range(0, 2);
-        if (temp == 0)
+        if (Random.Range(0, 2) == 0)
         {
             point_1 = Vector3.Cross(point_3, Vector3.forward * height) + point_4;
         }

@@ -276,8 +276,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
 
         if (SaveSystem.HasKey("DateString_Idle"))
         {
-            long tempBinary = Convert.ToInt64(SaveSystem.GetString("DateString_Idle"));
-            oldDate = System.DateTime.FromBinary(tempBinary);
+            oldDate = System.DateTime.FromBinary(Convert.ToInt64(SaveSystem.GetString("DateString_Idle")));
 
             TimeSpan difference = currentDate.Subtract(oldDate);
             normalTimeDifference = difference;
