@@ -35,7 +35,7 @@ public class CutsceneChickController : MonoBehaviour
 
     public int idx;
 
-    private float x_1, x_2;
+    private float currentX, lastX;
 
     private void Awake()
     {
@@ -82,9 +82,9 @@ public class CutsceneChickController : MonoBehaviour
     void FlipSprite()
     {
 
-        x_1 = transform.position.x;
+        currentX = transform.position.x;
 
-        if (x_1 > x_2)
+        if (currentX > lastX)
         {
             renderer.flipX = false;
             faceRight = false;
@@ -94,7 +94,7 @@ public class CutsceneChickController : MonoBehaviour
             renderer.flipX = true;
             faceRight = true;
         }
-        x_2 = transform.position.x;
+        lastX = transform.position.x;
 
     }
     void MoveToTarget()

@@ -30,8 +30,8 @@ public class Idle_ChickController : MonoBehaviour
     [SerializeField] private float fly_height;
     public int idx;
 
-    float x_1;
-    float x_2;
+    float currentX;
+    float lastX;
 
     public bool touchGround = true;
     public int buildingIdx = -1;
@@ -77,8 +77,8 @@ public class Idle_ChickController : MonoBehaviour
     {
         // Facing is judged from movement since the previous frame: moving left (x grew smaller)
         // flips the sprite, and standing still also counts as facing right.
-        x_1 = transform.position.x;
-        if (x_1 > x_2)
+        currentX = transform.position.x;
+        if (currentX > lastX)
         {
             renderer.flipX = false;
             faceRight = false;
@@ -88,7 +88,7 @@ public class Idle_ChickController : MonoBehaviour
             renderer.flipX = true;
             faceRight = true;
         }
-        x_2 = transform.position.x;
+        lastX = transform.position.x;
     }
     private void MoveToTarget()
     {

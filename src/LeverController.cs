@@ -22,11 +22,11 @@ public class LeverController : MonoBehaviour
         anim = GetComponent<Animator>();
         // doorsRen ends up as the last renderer in the list whose object has a parent.
         SpriteRenderer[] rens = doors.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer ame in rens)
+        foreach (SpriteRenderer ren in rens)
         {
-            if (ame.gameObject.transform.parent != null)
+            if (ren.gameObject.transform.parent != null)
             {
-                doorsRen = ame;
+                doorsRen = ren;
             }
         }
     }

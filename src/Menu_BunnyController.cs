@@ -10,8 +10,8 @@ public class Menu_BunnyController : MonoBehaviour
     [SerializeField] private GameObject particle_object;
     private ParticleSystem part_system;
 
-    float pos1;
-    float pos2;
+    float currentX;
+    float lastX;
 
     public bool moving = true;
 
@@ -29,30 +29,30 @@ public class Menu_BunnyController : MonoBehaviour
 
     void Update()
     {
-        // pos2 still holds last frame's x here, so comparing pos1 with it tells which way the
+        // lastX still holds last frame's x here, so comparing currentX with it tells which way the
         // bunny moved since the previous frame.
-        pos1 = transform.position.x;
+        currentX = transform.position.x;
         ParticleSystem.EmissionModule em = part_system.emission;
 
-        if (pos1 < pos2)
+        if (currentX < lastX)
         {
             BunnyRotation(false);
             em.enabled = true;
         }
-        if (pos1 > pos2)
+        if (currentX > lastX)
         {
             BunnyRotation(true);
             em.enabled = true;
         }
         // Dust particles only emit while x changes; an exact float match means the bunny stood
         // still this frame.
-        if (pos1 == pos2)
+        if (currentX == lastX)
         {
             em.enabled = false;
         }
 
         // Stored after the checks so the next Update compares against this frame's position.
-        pos2 = transform.position.x;
+        lastX = transform.position.x;
     }
 
     /// <summary>
