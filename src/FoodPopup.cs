@@ -163,7 +163,7 @@ public class FoodPopup : MonoBehaviour
             {
                 if (!invoked)
                 {
-                    Invoke("ChangeBool", Random.Range(0.8f, 0.85f));
+                    Invoke("SetTarget_1_Reached", Random.Range(0.8f, 0.85f));
                     invoked = true;
                 }
                 startTime = 0;
@@ -215,7 +215,7 @@ public class FoodPopup : MonoBehaviour
         }
     }
 
-    void ChangeBool()
+    void SetTarget_1_Reached()
     {
         target_1_reached = true;
     }

@@ -79,7 +79,7 @@ public class IAPController : MonoBehaviour, IStoreListener
 
         userBuyed = true;
 
-        StartCoroutine(RewardedFinishedCheck());
+        StartCoroutine(BuyingFinishedCheck());
     }
 
     public void BuySomeConsumableProduct(int nr)
@@ -260,7 +260,7 @@ public class IAPController : MonoBehaviour, IStoreListener
         MessageSystem.Instance.ShowMessage("PURCHASING ERROR", string.Format("CANT BUY PRODUCT: '{0}' RIGHT NOW, REASON: '{1}'", product.definition.storeSpecificId, failureReason), true);
     }
 
-    IEnumerator RewardedFinishedCheck()
+    IEnumerator BuyingFinishedCheck()
     {
         WaitForSeconds wait = new WaitForSeconds(0.5f);
 

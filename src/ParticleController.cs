@@ -11,7 +11,7 @@ public class ParticleController : MonoBehaviour
         anim = GetComponent<Animator>();
     }
 
-    void SetGOActive()
+    void SetGOInactive()
     {
         gameObject.SetActive(false);
     }
@@ -21,7 +21,7 @@ public class ParticleController : MonoBehaviour
         anim.SetTrigger("Start");
         // Each enable schedules the object to switch itself off after setactiveTime seconds, so
         // the effect plays briefly.
-        Invoke("SetGOActive", setactiveTime);
+        Invoke("SetGOInactive", setactiveTime);
     }
 
     private void OnDisable()
